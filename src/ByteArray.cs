@@ -1,0 +1,13 @@
+using UnityEngine;
+using LinqTools;
+
+namespace RalneRex
+{
+    /// <summary>
+    /// Plain holder for a byte buffer passed into and out of Compression.
+    /// </summary>
+    public class ByteArray
+    {
+        public byte[] data;
+    }
+}
