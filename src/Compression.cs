@@ -186,9 +186,13 @@ namespace RalneRex
                         if (!found)
                         {
                             // When no word fits, the bytes gathered so far are emitted unchanged,
-                            // followed by the current byte.
+                            // followed by the current byte, a zero escaped as 0 followed by -1.
                             writer.Write(cache, 0, cachePos);
                             writer.Write(read);
+                            if (read == 0)
+                            {
+                                writer.Write((short)-1);
+                            }
 
                             isSearching = false;
                         }

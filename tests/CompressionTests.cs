@@ -55,6 +55,18 @@ namespace RalneRex.Tests
         }
 
         [Fact]
+        public void ZeroAfterAPartialWordRoundTrips()
+        {
+            var compression = Make("hello", "world", "cat");
+
+            byte[] partial = { 0x68, 0x65, 0x00, 0x78 };
+            byte[] utf16 = Encoding.Unicode.GetBytes("hello");
+
+            Assert.Equal(partial, RoundTrip(compression, partial));
+            Assert.Equal(utf16, RoundTrip(compression, utf16));
+        }
+
+        [Fact]
         public void DecompressRestoresBytesAndLogsWordCounts()
         {
             var compression = Make("hello", "world", "cat");
