@@ -114,6 +114,15 @@ namespace RalneRex
                             basePos = i;
                             cachePos = 1;
                             found = true;
+
+                            if (cachePos >= this._cache_keys[i].Length)
+                            {
+                                writer.Write((byte)0);
+                                writer.Write((short)basePos);
+
+                                isSearching = false;
+                            }
+
                             break;
                         }
                     }

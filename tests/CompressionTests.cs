@@ -67,6 +67,18 @@ namespace RalneRex.Tests
         }
 
         [Fact]
+        public void OneLetterWordIsWrittenAsAToken()
+        {
+            var compression = Make("a", "the", "cat");
+            byte[] input = Encoding.ASCII.GetBytes("a cat said the");
+
+            byte[] output = compression.Compress(new ByteArray { data = input }).data;
+
+            Assert.Equal(new byte[] { 0x00, 0x00, 0x00, (byte)' ' }, output.Skip(64).Take(4).ToArray());
+            Assert.Equal(input, compression.Decompress(new ByteArray { data = output }).data);
+        }
+
+        [Fact]
         public void DecompressRestoresBytesAndLogsWordCounts()
         {
             var compression = Make("hello", "world", "cat");
