@@ -53,9 +53,9 @@ namespace RalneRex
                 _cache_indexes.Add(dictionary.strings.IndexOf(ste));
             }
 
-            // A token stores the key position as a short, so only positions up to 32767 can be
-            // written as tokens.
-            _cache_size = _cache_keys.Count;
+            // A token stores the key position as a short, so only the words at positions up to 32767
+            // are used as keys; later words stay as raw bytes.
+            _cache_size = Math.Min(_cache_keys.Count, 32768);
         }
 
         public ByteArray Compress(ByteArray data)

@@ -79,6 +79,21 @@ namespace RalneRex.Tests
         }
 
         [Fact]
+        public void WordsPastPosition32767StayRaw()
+        {
+            var words = new List<string>();
+            for (int i = 0; i < 32770; i++)
+            {
+                words.Add(new string(new[] { (char)('b' + i / 15625), (char)('b' + i / 625 % 25), (char)('b' + i / 25 % 25), (char)('b' + i % 25) }));
+            }
+
+            var compression = new Compression(new StringList { strings = words });
+            byte[] input = Encoding.ASCII.GetBytes(words[0] + " " + words[32769]);
+
+            Assert.Equal(input, RoundTrip(compression, input));
+        }
+
+        [Fact]
         public void DecompressRestoresBytesAndLogsWordCounts()
         {
             var compression = Make("hello", "world", "cat");
