@@ -107,7 +107,7 @@ namespace RalneRex
                     // only tried after a mismatch.
                     for (int i = 0; i < this._cache_size; i++)
                     {
-                        if (read == this._cache_keys[i][0])
+                        if (this._cache_keys[i].Length > 0 && read == this._cache_keys[i][0])
                         {
                             isSearching = true;
                             cache[0] = read;

@@ -39,6 +39,9 @@ namespace RalneRex.Tests
 
             byte[] body = { (byte)'x', (byte)' ', 0x00, 0x02, 0x00, 0x00, 0xFF, 0xFF, (byte)'y' };
             Assert.Equal(Header().Concat(body).ToArray(), output);
+
+            byte[] withEmptyWord = Make("world", "", "cat").Compress(new ByteArray { data = input }).data;
+            Assert.Equal(Header().Concat(body).ToArray(), withEmptyWord);
         }
 
         [Fact]
