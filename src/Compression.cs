@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 using System;
 using System.IO;
 using System.Text;
