@@ -43,14 +43,14 @@ namespace RalneRex
 
             for (int i = 0; i < dic.Count; i++)
             {
-                string ste = dic[i];
+                string word = dic[i];
                 // Words are matched as ASCII bytes, so each listed word should be plain ASCII.
-                byte[] bytes = Encoding.ASCII.GetBytes(ste);
+                byte[] bytes = Encoding.ASCII.GetBytes(word);
 
                 _cache_keys.Add(bytes);
                 // IndexOf returns the first occurrence, so duplicate words map to the same
                 // original index.
-                _cache_indexes.Add(dictionary.strings.IndexOf(ste));
+                _cache_indexes.Add(dictionary.strings.IndexOf(word));
             }
 
             // A token stores the key position as a short, so only the words at positions up to 32767
