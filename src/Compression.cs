@@ -282,9 +282,8 @@ namespace RalneRex
 
             ByteArray result = new ByteArray {data = ms.ToArray()};
 
-                        var tmp = stats;
                         // Logs one line per word that was used, in the form "word : count".
-                        foreach (var stat in tmp)
+                        foreach (var stat in stats)
                         {
                             UnityEngine.Debug.Log(System.Text.Encoding.ASCII.GetString(_cache_keys[stat.Key]) + " : " + stat.Value);
                         }
